@@ -60,10 +60,11 @@ namespace Plugin.Tests
             logger.Information("i");
             logger.Warning("w");
             logger.Debug("d");
-            logger.Fatal("f");
+            logger.Fatal(failure, "f");
+            logger.Fatal("g");
             Assert.Equal(new[]
             {
-                ("Error e1", failure), ("Error e2", null), ("Info i", null), ("Warn w", null), ("Warn d", null), ("Warn f", null),
+                ("Error e1", failure), ("Error e2", null), ("Info i", null), ("Warn w", null), ("Warn d", null), ("Error f", failure), ("Error g", null),
             }, host.Log);
         }
 

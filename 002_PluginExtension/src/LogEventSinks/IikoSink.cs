@@ -20,11 +20,11 @@ namespace Plugin.Extension.LogEventSinks
 
 			// Order matters: the exception-carrying error must be tested first, or it would reach
 			// the plain error call and lose its exception.
-			if (logEvent.Level == LogEventLevel.Error && logEvent.Exception != null)
+			if (logEvent.Level >= LogEventLevel.Error && logEvent.Exception != null)
 			{
 				PluginContext.Log.Error(message, logEvent.Exception);
 			}
-			else if (logEvent.Level == LogEventLevel.Error)
+			else if (logEvent.Level >= LogEventLevel.Error)
 			{
 				PluginContext.Log.Error(message);
 			}
