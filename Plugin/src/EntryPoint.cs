@@ -31,9 +31,9 @@ namespace Plugin
                 Main.Run(subscriptions);
                 Log.Warning(
                     "Start project:{ProjectName}, version:{ReleaseVersion}, env:{ReleaseType}",
-                    "iiko-ixtano",
-                    "0.4.1",
-                    "dev"
+                    Consts.ProjectName,
+                    Consts.ReleaseVersion,
+                    Consts.ReleaseType
                 );
             }
             catch (Exception e)
@@ -52,10 +52,10 @@ namespace Plugin
         private static void InitializeLogger()
         {
             Log.Logger = new LoggerConfiguration()
-                .Enrich.WithProperty("ProjectName", "iiko-ixtano")
-                .Enrich.WithProperty("SourceName", "plugin")
-                .Enrich.WithProperty("ReleaseVersion", "0.4.1")
-                .Enrich.WithProperty("ReleaseType", "dev")
+                .Enrich.WithProperty("ProjectName", Consts.ProjectName)
+                .Enrich.WithProperty("SourceName", Consts.SourceName)
+                .Enrich.WithProperty("ReleaseVersion", Consts.ReleaseVersion)
+                .Enrich.WithProperty("ReleaseType", Consts.ReleaseType)
                 .WriteTo.Sentry(item => InitializeLoggerConfiguration(item)).WriteTo.IikoSink()
                 .CreateLogger();
         }
@@ -66,17 +66,17 @@ namespace Plugin
             item.SendDefaultPii = true;
             item.StackTraceMode = Sentry.StackTraceMode.Enhanced;
             item.MaxBreadcrumbs = 300;
-            item.Environment = "dev";
-            item.Release = "0.4.1";
+            item.Environment = Consts.ReleaseType;
+            item.Release = Consts.ReleaseVersion;
             item.MinimumBreadcrumbLevel = Serilog.Events.LogEventLevel.Information;
             // Information and above become breadcrumbs only. Warning and above are sent as events,
             // which is why the start message is logged as a warning.
             item.MinimumEventLevel = Serilog.Events.LogEventLevel.Warning;
 
-            item.DefaultTags.Add("ProjectName", "iiko-ixtano");
-            item.DefaultTags.Add("SourceName", "plugin");
-            item.DefaultTags.Add("ReleaseVersion", "0.4.1");
-            item.DefaultTags.Add("ReleaseType", "dev");
+            item.DefaultTags.Add("ProjectName", Consts.ProjectName);
+            item.DefaultTags.Add("SourceName", Consts.SourceName);
+            item.DefaultTags.Add("ReleaseVersion", Consts.ReleaseVersion);
+            item.DefaultTags.Add("ReleaseType", Consts.ReleaseType);
             AddIikoTags(item);
         }
 
