@@ -56,11 +56,11 @@ namespace Plugin
                 .Enrich.WithProperty("SourceName", Consts.SourceName)
                 .Enrich.WithProperty("ReleaseVersion", Consts.ReleaseVersion)
                 .Enrich.WithProperty("ReleaseType", Consts.ReleaseType)
-                .WriteTo.Sentry(item => InitializeLoggerConfiguration(item)).WriteTo.IikoSink()
+                .WriteTo.Sentry(InitializeSentryOptions).WriteTo.IikoSink()
                 .CreateLogger();
         }
 
-        private static void InitializeLoggerConfiguration(SentrySerilogOptions item)
+        private static void InitializeSentryOptions(SentrySerilogOptions item)
         {
             item.Dsn = "https://00000000000000000000000000000000@sentry.example/1";
             item.SendDefaultPii = true;
